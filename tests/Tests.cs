@@ -104,7 +104,7 @@ namespace RemoteAdmin
         }
 
         [Fact]
-        public void ServerLinesFillTheListsAndFlags()
+        public void ServerLinesFillTheListsAndStatus()
         {
             ConnectToListener();
             byte[] lBytes = Encoding.UTF8.GetBytes("Player: 0 Role: R Score: 5 Name: Zoë\r\nPlayer: 1\nMap: 0 Dust Bowl\n" +
