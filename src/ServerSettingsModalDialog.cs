@@ -6,11 +6,11 @@ namespace RemoteAdmin
 {
 	public class ServerSettingsModalDialog : Form
 	{
-	    MainWindow myForm1;
+	    MainWindow myMainWindow;
 	    public ServerSettingsModalDialog(MainWindow aForm)
 	    {
 	        InitializeComponent();
-	        myForm1 = aForm;
+	        myMainWindow = aForm;
 	        this.Shown += new EventHandler(OnMyShow);
 	    }
 	    
@@ -19,13 +19,13 @@ namespace RemoteAdmin
 	    /// </summary>
 	    void OnMyShow(object sender, EventArgs e)
 	    {
-	        myAllowSpectating.Checked = myForm1.myAllowSpectatingFlag;
-	        myAllowFreeSpectating.Checked = myForm1.myAllowFreeSpectatingFlag;
+	        myAllowSpectating.Checked = myMainWindow.myAllowSpectatingFlag;
+	        myAllowFreeSpectating.Checked = myMainWindow.myAllowFreeSpectatingFlag;
 	        // The names are zero-based: the Team0 and Team1 boxes are labelled team 1 and team 2.
-	        myLockSpectatingTeam0.Checked = myForm1.myLockedSpectatorTeams0;
-	        myLockSpectatingTeam1.Checked = myForm1.myLockedSpectatorTeams1;
-	        myMatchMode.Checked = myForm1.myMatchModeFlag;
-            myLockTeams.Checked = myForm1.myTeamsAreLockedFlag;
+	        myLockSpectatingTeam0.Checked = myMainWindow.myLockedSpectatorTeams0;
+	        myLockSpectatingTeam1.Checked = myMainWindow.myLockedSpectatorTeams1;
+	        myMatchMode.Checked = myMainWindow.myMatchModeFlag;
+            myLockTeams.Checked = myMainWindow.myTeamsAreLockedFlag;
 	    }
 
         void button2_Click(object sender, EventArgs e)
@@ -39,7 +39,7 @@ namespace RemoteAdmin
         {
             // All six arguments are bool, so a swapped order still compiles; keep it matching the
             // SetSettings parameter order.
-            myForm1.SetSettings(
+            myMainWindow.SetSettings(
                 myAllowSpectating.Checked,
                 myAllowFreeSpectating.Checked,
                 myLockSpectatingTeam0.Checked,
