@@ -28,7 +28,7 @@ namespace RemoteAdmin
             myLockTeams.Checked = myMainWindow.myTeamsAreLockedFlag;
 	    }
 
-        void button2_Click(object sender, EventArgs e)
+        void cancel_Click(object sender, EventArgs e)
         {
             // This only hides the dialog. Nothing is passed to the main window, so its settings
             // stay unchanged.
@@ -142,7 +142,7 @@ namespace RemoteAdmin
             this.cancel.TabIndex = 8;
             this.cancel.Text = "Cancel";
             this.cancel.UseVisualStyleBackColor = true;
-            this.cancel.Click += new System.EventHandler(button2_Click);
+            this.cancel.Click += new System.EventHandler(cancel_Click);
             // 
             // ServerSettings
             // 
